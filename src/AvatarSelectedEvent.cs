@@ -1,0 +1,10 @@
+/// <summary>
+/// Avatar selected event.
+/// </summary>
+public class AvatarSelectedEvent : BaseEvent
+{
+	public AvatarSelectedEvent() 
+	{
+        
+    }
+}

@@ -1,0 +1,6 @@
+public class IAPUnlockEvent : BaseEvent
+{
+    public IAPUnlockEvent ()
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+
+
+
+/// <summary>
+/// Keeps a shadow object 25 units above its target every frame.
+/// </summary>
+public class ShadowFollow : MonoBehaviour 
+{
+    public Transform destinationTransform;
+
+
+
+
+    // Update is called once per frame
+	void Update () 
+	{
+        transform.position = destinationTransform.transform.position + new Vector3(0, 25, 0);
+	}
+}
