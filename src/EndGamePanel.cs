@@ -48,7 +48,7 @@ public class EndGamePanel : MonoBehaviour
     public void OnPlayClick()
     {
         AudioManager.Instance.PlayOneShot(AudioManager.Instance.ButtonClick);
-        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(Scene.Play2.ToString());
+        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(SceneNames.Play2.ToString());
         loadSceneCommand.Execute();
     }
 
@@ -59,7 +59,7 @@ public class EndGamePanel : MonoBehaviour
     {
         AudioManager.Instance.PlayOneShot(AudioManager.Instance.ButtonClick);
 
-        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(Scene.Splash.ToString());
+        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(SceneNames.Splash.ToString());
         loadSceneCommand.Execute();
     }
 

@@ -90,7 +90,7 @@ public class SettingsController : MonoBehaviour
     public void OnBackClick()
     {
         AudioManager.Instance.PlayOneShot(AudioManager.Instance.ButtonClick);
-        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(Scene.Splash.ToString());
+        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(SceneNames.Splash.ToString());
         loadSceneCommand.Execute();
     }
 

@@ -84,7 +84,7 @@ public class SplashController : MonoBehaviour
     {
         AudioManager.Instance.PlayOneShot(AudioManager.Instance.ButtonClick);
 
-        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(Scene.Settings.ToString());
+        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(SceneNames.Settings.ToString());
         loadSceneCommand.Execute();
     }
 
@@ -96,7 +96,7 @@ public class SplashController : MonoBehaviour
         AudioManager.Instance.PlayOneShot(AudioManager.Instance.ButtonClick);
         AudioManager.Instance.StopMusic();
 
-        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(Scene.Play2.ToString());
+        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(SceneNames.Play2.ToString());
         loadSceneCommand.Execute();
     }
 
@@ -140,7 +140,7 @@ public class SplashController : MonoBehaviour
     {
         AudioManager.Instance.PlayOneShot(AudioManager.Instance.ButtonClick);
 
-        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(Scene.AvatarSelect.ToString());
+        LoadSceneCommand loadSceneCommand = new LoadSceneCommand(SceneNames.AvatarSelect.ToString());
         loadSceneCommand.Execute();
     }
 }

@@ -56,7 +56,7 @@ public class UserDataManager {
 
     public int CoinCount {
         get {
-            return 36363636;
+            return gameStateVO.CoinCount;
         }
         set {
             gameStateVO.CoinCount = value;

@@ -1,0 +1,9 @@
+/// <summary>
+/// Avatar purchased event.
+/// </summary>
+public class AvatarPurchasedEvent : BaseEvent
+{
+	public AvatarPurchasedEvent()
+	{
+	}
+}

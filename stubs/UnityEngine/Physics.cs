@@ -1,0 +1,219 @@
+// Stand-in for Unity's physics, plain: no physics engine is rebuilt. Bodies of mass 1 fall by gravity
+// and move by their velocity each fixed step; every collider is an axis-aligned box; a body that
+// ends a step in a collider without a Rigidbody is lifted onto it; contacts that begin send
+// OnCollisionEnter to both sides.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+
+    public class Rigidbody : Component
+    {
+        private Vector3 force;
+
+        public Vector3 velocity { get; set; }
+        public bool isKinematic { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+
+        internal bool moves { get { return !isKinematic && constraints != RigidbodyConstraints.FreezeAll; } }
+
+        public void AddForce(Vector3 force) { this.force += force; }
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+        public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
+
+        internal void Integrate(float dt)
+        {
+            if (moves)
+            {
+                velocity += (Physics.gravity + force) * dt;
+                transform.position += velocity * dt;
+            }
+            force = Vector3.zero;
+        }
+    }
+
+    public abstract class Collider : Component
+    {
+        public bool enabled = true;
+
+        public abstract Bounds bounds { get; }
+
+        internal bool live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
+
+        /// <summary>Casts against this box; a ray that starts inside it does not hit it.</summary>
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default(RaycastHit);
+            Vector3 min = bounds.min, max = bounds.max;
+            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
+            float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
+            float[] lo = { min.x, min.y, min.z };
+            float[] hi = { max.x, max.y, max.z };
+            if (o[0] > lo[0] && o[0] < hi[0] && o[1] > lo[1] && o[1] < hi[1] && o[2] > lo[2] && o[2] < hi[2]) return false;
+            float enter = 0, exit = float.MaxValue;
+            int axis = -1;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < 1e-8f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
+                    continue;
+                }
+                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                if (t1 > enter) { enter = t1; axis = i; }
+                exit = Math.Min(exit, t2);
+                if (enter > exit) return false;
+            }
+            if (axis < 0 || enter > maxDistance) return false;
+            float[] n = new float[3];
+            n[axis] = d[axis] > 0 ? -1 : 1;
+            hitInfo.distance = enter;
+            hitInfo.point = ray.origin + ray.direction * enter;
+            hitInfo.normal = new Vector3(n[0], n[1], n[2]);
+            hitInfo.collider = this;
+            return true;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+        public override Bounds bounds { get { return Physics.Box(transform, center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds bounds { get { return Physics.Box(transform, center, Vector3.one * (radius * 2)); } }
+    }
+
+    /// <summary>A placeholder for its missing mesh: the unit box under its transform.</summary>
+    public class MeshCollider : Collider
+    {
+        public override Bounds bounds { get { return Physics.Box(transform, Vector3.zero, Vector3.one); } }
+    }
+
+    public class Collision
+    {
+        public GameObject gameObject;
+        public Collider collider;
+        public Vector3 relativeVelocity;
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+
+        internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
+        {
+            Vector3 s = Vector3.Scale(t.lossyScale, size);
+            return new Bounds(t.TransformPoint(center), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+        }
+
+        /// <summary>The nearest enabled collider on the ray.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default(RaycastHit);
+            bool found = false;
+            foreach (Collider c in Colliders())
+            {
+                if (c.Raycast(ray, out RaycastHit hit, maxDistance) && (!found || hit.distance < hitInfo.distance))
+                {
+                    hitInfo = hit;
+                    found = true;
+                }
+            }
+            return found;
+        }
+
+        private static List<Collider> Colliders()
+        {
+            var list = new List<Collider>();
+            foreach (GameObject go in Simulation.objects)
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.components)
+                        if (c is Collider collider && collider.enabled) list.Add(collider);
+            return list;
+        }
+
+        private static bool Overlap(Bounds a, Bounds b)
+        {
+            const float touch = 0.001f;
+            Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
+            return amin.x <= bmax.x + touch && bmin.x <= amax.x + touch
+                && amin.y <= bmax.y + touch && bmin.y <= amax.y + touch
+                && amin.z <= bmax.z + touch && bmin.z <= amax.z + touch;
+        }
+
+        internal static void Step(float dt)
+        {
+            List<Collider> colliders = Colliders();
+            var bodies = new List<Rigidbody>();
+            foreach (GameObject go in Simulation.objects)
+                if (go.activeInHierarchy && go.GetComponent<Rigidbody>() is Rigidbody body) bodies.Add(body);
+
+            foreach (Rigidbody body in bodies)
+            {
+                body.Integrate(dt);
+                if (!body.moves) continue;
+                foreach (Collider own in colliders)
+                {
+                    if (own.gameObject != body.gameObject) continue;
+                    foreach (Collider ground in colliders)
+                    {
+                        if (ground.GetComponent<Rigidbody>() != null || !Overlap(own.bounds, ground.bounds)) continue;
+                        float lift = ground.bounds.max.y - own.bounds.min.y;
+                        body.transform.position += new Vector3(0, lift, 0);
+                        Vector3 v = body.velocity;
+                        if (v.y < 0) body.velocity = new Vector3(v.x, 0, v.z);
+                    }
+                }
+            }
+
+            var now = new HashSet<(Collider, Collider)>();
+            var began = new List<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if (a.gameObject == b.gameObject) continue;
+                    Rigidbody ra = a.GetComponent<Rigidbody>(), rb = b.GetComponent<Rigidbody>();
+                    if (!((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
+                    if (!Overlap(a.bounds, b.bounds)) continue;
+                    now.Add((a, b));
+                    if (!contacts.Contains((a, b))) began.Add((a, b));
+                }
+            }
+            contacts.Clear();
+            contacts.UnionWith(now);
+
+            foreach (var (a, b) in began)
+            {
+                Vector3 va = Velocity(a), vb = Velocity(b);
+                Send(a, new Collision { gameObject = b.gameObject, collider = b, relativeVelocity = vb - va });
+                Send(b, new Collision { gameObject = a.gameObject, collider = a, relativeVelocity = va - vb });
+            }
+        }
+
+        private static Vector3 Velocity(Collider c)
+        {
+            Rigidbody body = c.GetComponent<Rigidbody>();
+            return body == null ? Vector3.zero : body.velocity;
+        }
+
+        private static void Send(Collider to, Collision collision)
+        {
+            if (to.destroyed) return;
+            foreach (Component c in to.gameObject.components.ToArray())
+                if (c is MonoBehaviour b && !b.destroyed) Simulation.Send(b, "OnCollisionEnter", collision);
+        }
+    }
+}
