@@ -43,6 +43,17 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
+        /// <summary>The live components of type T on active objects, in creation order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            var found = new List<T>();
+            foreach (GameObject go in Simulation.objects)
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.components)
+                        if (c is T t && !(c is Behaviour b && !b.enabled)) found.Add(t);
+            return found.ToArray();
+        }
+
         public override string ToString() { return name; }
     }
 
@@ -55,13 +66,16 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; }
 
-        public GameObject(string name) : this(name, null) { }
+        public GameObject(string name) : this(name, null, false) { }
 
-        internal GameObject(string name, Func<GameObject> prefabBuild)
+        /// <summary>Only typeof(RectTransform) is read here: a UI object gets a RectTransform as its transform.</summary>
+        public GameObject(string name, params Type[] components) : this(name, null, Array.IndexOf(components, typeof(RectTransform)) >= 0) { }
+
+        internal GameObject(string name, Func<GameObject> prefabBuild, bool rect = false)
         {
             this.name = name;
             build = prefabBuild;
-            transform = new Transform();
+            transform = rect ? new RectTransform() : new Transform();
             transform.gameObject = this;
             components.Add(transform);
             if (build == null) Simulation.objects.Add(this);
