@@ -10,8 +10,11 @@ using UnityEngine.UI.Extensions;
 
 public static class Scenes
 {
-    /// <summary>Each tile lies 902 ahead and 328.3 below the last, a 20 degree hill.</summary>
-    public static readonly Vector3 TerrainSize = new Vector3(960f, -328.3f, 902f);
+    /// <summary>
+    /// The hill drops 328.3 for every 902 ahead, 20 degrees. The tiles are flat slabs, so the hill is
+    /// laid flat and gravity is tilted 20 degrees forward instead: the tiles lie at one height.
+    /// </summary>
+    public static readonly Vector3 TerrainSize = new Vector3(960f, 0f, 902f);
     public const float BallRadius = 8f;
 
     private static GameObject itemPrefab, renderPrefab, confirmationPrefab;
@@ -284,20 +287,20 @@ public static class Scenes
 
         CharacterSpawnController spawner = Child("CharacterSpawnController", root).AddComponent<CharacterSpawnController>();
         GameObject characters = spawner.gameObject;
-        spawner.CharacterPoolSoccer = Pool(characters, "CharacterPoolSoccer", 16, parent => Pedestrian(parent, Pedestrian_Soccer.ID));
-        spawner.CharacterPoolFootball = Pool(characters, "CharacterPoolFootball", 16, parent => Pedestrian(parent, Pedestrian_Football.ID));
-        spawner.CharacterPoolArmy = Pool(characters, "CharacterPoolArmy", 6, parent => Pedestrian(parent, Pedestrian_Army.ID));
-        spawner.CharacterPoolBanana = Pool(characters, "CharacterPoolBanana", 6, parent => Pedestrian(parent, Pedestrian_Banana.ID));
-        spawner.CharacterPoolBatman = Pool(characters, "CharacterPoolBatman", 6, parent => Pedestrian(parent, Pedestrian_Batman.ID));
-        spawner.CharacterPoolCop = Pool(characters, "CharacterPoolCop", 6, parent => Pedestrian(parent, Pedestrian_Cop.ID));
-        spawner.CharacterPoolNun = Pool(characters, "CharacterPoolNun", 6, parent => Pedestrian(parent, Pedestrian_Nun.ID));
-        spawner.CharacterPoolRobin = Pool(characters, "CharacterPoolRobin", 6, parent => Pedestrian(parent, Pedestrian_Robin.ID));
-        spawner.CharacterPoolSumo = Pool(characters, "CharacterPoolSumo", 6, parent => Pedestrian(parent, Pedestrian_Sumo.ID));
-        spawner.CharacterPoolSurfer = Pool(characters, "CharacterPoolSurfer", 6, parent => Pedestrian(parent, Pedestrian_Surfer.ID));
-        spawner.CharacterPoolThief = Pool(characters, "CharacterPoolThief", 6, parent => Pedestrian(parent, Pedestrian_Thief.ID));
-        spawner.CharacterPoolWrestler = Pool(characters, "CharacterPoolWrestler", 6, parent => Pedestrian(parent, Pedestrian_Wrestler.ID));
-        spawner.CharacterPoolZombie = Pool(characters, "CharacterPoolZombie", 6, parent => Pedestrian(parent, Pedestrian_Zombie.ID));
-        spawner.CharacterPoolBall = Pool(characters, "CharacterPoolBall", 6, parent =>
+        spawner.CharacterPoolSoccer = Pool(characters, "CharacterPoolSoccer", 40, parent => Pedestrian(parent, Pedestrian_Soccer.ID));
+        spawner.CharacterPoolFootball = Pool(characters, "CharacterPoolFootball", 40, parent => Pedestrian(parent, Pedestrian_Football.ID));
+        spawner.CharacterPoolArmy = Pool(characters, "CharacterPoolArmy", 8, parent => Pedestrian(parent, Pedestrian_Army.ID));
+        spawner.CharacterPoolBanana = Pool(characters, "CharacterPoolBanana", 8, parent => Pedestrian(parent, Pedestrian_Banana.ID));
+        spawner.CharacterPoolBatman = Pool(characters, "CharacterPoolBatman", 8, parent => Pedestrian(parent, Pedestrian_Batman.ID));
+        spawner.CharacterPoolCop = Pool(characters, "CharacterPoolCop", 8, parent => Pedestrian(parent, Pedestrian_Cop.ID));
+        spawner.CharacterPoolNun = Pool(characters, "CharacterPoolNun", 8, parent => Pedestrian(parent, Pedestrian_Nun.ID));
+        spawner.CharacterPoolRobin = Pool(characters, "CharacterPoolRobin", 8, parent => Pedestrian(parent, Pedestrian_Robin.ID));
+        spawner.CharacterPoolSumo = Pool(characters, "CharacterPoolSumo", 8, parent => Pedestrian(parent, Pedestrian_Sumo.ID));
+        spawner.CharacterPoolSurfer = Pool(characters, "CharacterPoolSurfer", 8, parent => Pedestrian(parent, Pedestrian_Surfer.ID));
+        spawner.CharacterPoolThief = Pool(characters, "CharacterPoolThief", 8, parent => Pedestrian(parent, Pedestrian_Thief.ID));
+        spawner.CharacterPoolWrestler = Pool(characters, "CharacterPoolWrestler", 8, parent => Pedestrian(parent, Pedestrian_Wrestler.ID));
+        spawner.CharacterPoolZombie = Pool(characters, "CharacterPoolZombie", 8, parent => Pedestrian(parent, Pedestrian_Zombie.ID));
+        spawner.CharacterPoolBall = Pool(characters, "CharacterPoolBall", 8, parent =>
         {
             GameObject go = Character(parent, "SoccerBall", "SoccerBall");
             SoccerBallController soccerBall = go.AddComponent<SoccerBallController>();
@@ -307,7 +310,7 @@ public static class Scenes
             soccerBall.BallRenderer = go.GetComponent<MeshRenderer>();
             return go;
         });
-        spawner.CharacterPoolReferee = Pool(characters, "CharacterPoolReferee", 6, parent =>
+        spawner.CharacterPoolReferee = Pool(characters, "CharacterPoolReferee", 8, parent =>
         {
             GameObject go = Character(parent, "Referee", "Referee");
             RefereeController referee = go.AddComponent<RefereeController>();
@@ -319,7 +322,7 @@ public static class Scenes
             referee.TorsoRenderer = go.GetComponent<MeshRenderer>();
             return go;
         });
-        spawner.CharacterPoolReferee2 = Pool(characters, "CharacterPoolReferee2", 6, parent =>
+        spawner.CharacterPoolReferee2 = Pool(characters, "CharacterPoolReferee2", 8, parent =>
         {
             GameObject go = Character(parent, "Referee2", "Referee");
             RefereeController2 referee = go.AddComponent<RefereeController2>();

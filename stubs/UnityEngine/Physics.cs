@@ -155,39 +155,46 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             List<Collider> colliders = Colliders();
-            var bodies = new List<Rigidbody>();
-            foreach (GameObject go in Simulation.objects)
-                if (go.activeInHierarchy && go.GetComponent<Rigidbody>() is Rigidbody body) bodies.Add(body);
+            var statics = new List<Bounds>();
+            foreach (Collider c in colliders)
+                if (c.GetComponent<Rigidbody>() == null) statics.Add(c.bounds);
 
-            foreach (Rigidbody body in bodies)
+            foreach (GameObject go in Simulation.objects.ToArray())
             {
+                if (!go.activeInHierarchy || !(go.GetComponent<Rigidbody>() is Rigidbody body)) continue;
                 body.Integrate(dt);
                 if (!body.moves) continue;
-                foreach (Collider own in colliders)
+                foreach (Component own in go.components)
                 {
-                    if (own.gameObject != body.gameObject) continue;
-                    foreach (Collider ground in colliders)
+                    if (!(own is Collider collider) || !collider.enabled) continue;
+                    foreach (Bounds ground in statics)
                     {
-                        if (ground.GetComponent<Rigidbody>() != null || !Overlap(own.bounds, ground.bounds)) continue;
-                        float lift = ground.bounds.max.y - own.bounds.min.y;
-                        body.transform.position += new Vector3(0, lift, 0);
+                        Bounds box = collider.bounds;
+                        if (!Overlap(box, ground)) continue;
+                        body.transform.position += new Vector3(0, ground.max.y - box.min.y, 0);
                         Vector3 v = body.velocity;
                         if (v.y < 0) body.velocity = new Vector3(v.x, 0, v.z);
                     }
                 }
             }
 
+            int n = colliders.Count;
+            var boxes = new Bounds[n];
+            var bodies = new Rigidbody[n];
+            for (int i = 0; i < n; i++)
+            {
+                boxes[i] = colliders[i].bounds;
+                bodies[i] = colliders[i].GetComponent<Rigidbody>();
+            }
             var now = new HashSet<(Collider, Collider)>();
             var began = new List<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
+            for (int i = 0; i < n; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                for (int j = i + 1; j < n; j++)
                 {
+                    if ((bodies[i] == null || bodies[i].isKinematic) && (bodies[j] == null || bodies[j].isKinematic)) continue;
                     Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject) continue;
-                    Rigidbody ra = a.GetComponent<Rigidbody>(), rb = b.GetComponent<Rigidbody>();
-                    if (!((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
-                    if (!Overlap(a.bounds, b.bounds)) continue;
+                    if (ReferenceEquals(a.gameObject, b.gameObject) || !Overlap(boxes[i], boxes[j])) continue;
                     now.Add((a, b));
                     if (!contacts.Contains((a, b))) began.Add((a, b));
                 }

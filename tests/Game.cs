@@ -1,0 +1,36 @@
+// Test helpers: each test starts the game as the host does (Main and the example's scenes) on a fresh
+// world, with its own save folder, and drives it with the host's commands.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+    /// <summary>Starts the game on an empty save folder, or on the given one, and runs a second.</summary>
+    public static void Start(string saveFolder = null)
+    {
+        Simulation.Reset();
+        Application.persistentDataPath = saveFolder ?? Directory.CreateTempSubdirectory().FullName;
+        UnityEngine.Random.InitState(7);
+        Scenes.Register();
+        Simulation.LoadScene("Main");
+        Simulation.Run(1);
+    }
+
+    public static void Do(string command) { Program.Command(command.Split(' ')); }
+
+    public static UserDataManager Data { get { return CoreController.Instance.UserDataManager; } }
+
+    /// <summary>Goes to Play2 from the splash, with the tutorial already seen or not.</summary>
+    public static void Play(bool tutorial = false)
+    {
+        if (!tutorial) Data.NumTutorialViews = 3;
+        Do("tap OnPlay2Click");
+        Simulation.Run(2);
+    }
+
+    public static GameObject Find(string name) { return GameObject.Find(name); }
+}
