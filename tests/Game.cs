@@ -34,3 +34,30 @@ public static class Game
 
     public static GameObject Find(string name) { return GameObject.Find(name); }
 }
+
+public static class Play
+{
+    public static PlayerController Normal { get { return GameController.Instance.PlayerControllerNormal; } }
+    public static Transform Ball { get { return Normal.PlayerBallTransform; } }
+    public static Rigidbody BallBody { get { return Normal.PlayerBallRigidBody; } }
+
+    /// <summary>Takes a character from its pool and places it as SpawnCharacter does.</summary>
+    public static GameObject Place(GameObjectPool pool, Vector3 position, int direction = 0)
+    {
+        GameObject character = pool.Remove();
+        character.transform.position = position;
+        character.GetComponent<ISpawnableCharacter>().SetDirection(direction);
+        return character;
+    }
+
+    /// <summary>Runs frames until the condition holds, at most the given simulated time.</summary>
+    public static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds / Simulation.FrameTime; i++)
+        {
+            if (condition()) return true;
+            Simulation.Step();
+        }
+        return condition();
+    }
+}
