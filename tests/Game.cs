@@ -7,6 +7,21 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+/// <summary>A test of the running game fails when the game printed an exception.</summary>
+public abstract class GameTest : IDisposable
+{
+    private readonly StringWriter errors = new StringWriter();
+    private readonly TextWriter console = Console.Error;
+
+    protected GameTest() { Console.SetError(errors); }
+
+    public void Dispose()
+    {
+        Console.SetError(console);
+        Assert.Equal("", errors.ToString());
+    }
+}
+
 public static class Game
 {
     /// <summary>Starts the game on an empty save folder, or on the given one, and runs a second.</summary>
