@@ -17,12 +17,15 @@ namespace Prime31
 
     public static class GoogleIABManager
     {
+#pragma warning disable CS0067 // raised only by a store that answers, which this stand-in never does
+
         public static event Action billingSupportedEvent;
         public static event Action<string> billingNotSupportedEvent;
         public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
         public static event Action<string> queryInventoryFailedEvent;
         public static event Action<GooglePurchase> purchaseSucceededEvent;
         public static event Action<string, int> purchaseFailedEvent;
+#pragma warning restore CS0067
 
         internal static void BillingSupported() { billingSupportedEvent?.Invoke(); }
         internal static void InventoryQueried(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { queryInventorySucceededEvent?.Invoke(purchases, skus); }
