@@ -64,7 +64,7 @@ namespace UnityEngine
 
         public static void ShowLeaderboardUI()
         {
-            foreach (var entry in scores) Console.WriteLine("Leaderboard " + entry.Key + ": " + entry.Value);
+            Console.WriteLine("Leaderboard: " + (scores.Count == 0 ? "no scores yet" : string.Join(", ", scores.Select(s => s.Key + " " + s.Value))));
         }
     }
 }
