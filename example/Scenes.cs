@@ -315,9 +315,7 @@ public static class Scenes
             GameObject go = Character(parent, "Referee", "Referee");
             RefereeController referee = go.AddComponent<RefereeController>();
             referee.rigidBody = go.GetComponent<Rigidbody>();
-            referee.boxCollider = go.AddComponent<BoxCollider>();
-            referee.boxCollider.size = new Vector3(8, 18, 8);
-            referee.boxCollider.center = new Vector3(0, 9, 0);
+            referee.boxCollider = Box(go);
             referee.refereeAnimator = go.GetComponent<Animator>();
             referee.TorsoRenderer = go.GetComponent<MeshRenderer>();
             return go;
@@ -327,9 +325,7 @@ public static class Scenes
             GameObject go = Character(parent, "Referee2", "Referee");
             RefereeController2 referee = go.AddComponent<RefereeController2>();
             referee.rigidBody = go.GetComponent<Rigidbody>();
-            referee.boxCollider = go.AddComponent<BoxCollider>();
-            referee.boxCollider.size = new Vector3(8, 18, 8);
-            referee.boxCollider.center = new Vector3(0, 9, 0);
+            referee.boxCollider = Box(go);
             referee.refereeAnimator = go.GetComponent<Animator>();
             referee.TorsoRenderer = go.GetComponent<MeshRenderer>();
             referee.Trail = go.AddComponent<TrailRenderer>();
@@ -417,14 +413,21 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A walker's body: a box standing on its position.</summary>
+    private static BoxCollider Box(GameObject go)
+    {
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(10, 18, 10);
+        box.center = new Vector3(0, 9, 0);
+        return box;
+    }
+
     private static GameObject Pedestrian(GameObject parent, int id)
     {
         GameObject go = Character(parent, "Pedestrian_" + id, "Pedestrian");
         PedestrianController pedestrian = go.AddComponent<PedestrianController>();
         pedestrian.rigidBody = go.GetComponent<Rigidbody>();
-        pedestrian.boxCollider = go.AddComponent<BoxCollider>();
-        pedestrian.boxCollider.size = new Vector3(10, 18, 10);
-        pedestrian.boxCollider.center = new Vector3(0, 9, 0);
+        pedestrian.boxCollider = Box(go);
         pedestrian.pedestrianAnimator = go.GetComponent<Animator>();
         pedestrian.TorsoRenderer = go.GetComponent<MeshRenderer>();
         pedestrian.HitPoints = 10;

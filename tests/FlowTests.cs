@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Prime31;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -32,6 +33,8 @@ public class FlowTests : GameTest
     [Fact]
     public void SplashShowsTheSleepingAvatarPlaysMusicSignsInAndGreysThePurchaseOnUnlock()
     {
+        typeof(SplashController).GetField("hasAttemptedLogin", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Social.localUser.authenticated = false;
         Game.Start();
         SplashController splash = Object.FindObjectsOfType<SplashController>()[0];
 

@@ -74,7 +74,6 @@ namespace UnityEngine
             hitInfo.distance = enter;
             hitInfo.point = ray.origin + ray.direction * enter;
             hitInfo.normal = new Vector3(n[0], n[1], n[2]);
-            hitInfo.collider = this;
             return true;
         }
     }

@@ -41,7 +41,7 @@ namespace UnityEngine
 {
     public class LocalUser
     {
-        public bool authenticated { get; private set; }
+        public bool authenticated { get; internal set; }
 
         public void Authenticate(Action<bool> callback)
         {

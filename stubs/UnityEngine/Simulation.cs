@@ -124,7 +124,6 @@ namespace UnityEngine
         {
             if (c.waitFor is WaitForSeconds) return Time.time + 0.0001f >= c.resumeAt;
             if (c.waitFor is AsyncOperation op) return op.isDone;
-            if (c.waitFor is Coroutine inner) return inner.done;
             return frame > c.yieldFrame;
         }
 
