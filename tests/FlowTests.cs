@@ -38,7 +38,7 @@ public class FlowTests : GameTest
         Game.Start();
         SplashController splash = Object.FindObjectsOfType<SplashController>()[0];
 
-        Assert.Equal("SLEEP", splash.AvatarParent.GetComponentInChildren<PlayerModelController>().PlayerModelAnimator.trigger);
+        Assert.Equal("SLEEP", splash.AvatarParent.gameObject.GetComponentInChildren<PlayerModelController>().PlayerModelAnimator.trigger);
         Assert.True(AudioManager.Instance.MusicSource.isPlaying);
         Assert.True(Social.localUser.authenticated);
         Assert.False(Game.Data.IsPurchased);

@@ -306,7 +306,7 @@ public class PlayTests : GameTest
         Assert.True(cloud.position.x > cloudX);
         Assert.Equal(Play.Ball.position + new Vector3(0, 25, 0), GameObject.Find("Shadow").transform.position);
         Assert.True(Play.Ball.GetComponent<TrailRenderer>().time > 0.3f);
-        Assert.True(Play.Ball.GetComponentInChildren<ParticleSystem>().startLifetime > 0.3f);
+        Assert.True(Play.Ball.gameObject.GetComponentInChildren<ParticleSystem>().startLifetime > 0.3f);
 
         WorldTintController tint = WorldTintController.Instance;
         Color32 clouds = tint.CloudMaterial.color;
