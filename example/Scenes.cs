@@ -10,12 +10,13 @@ using UnityEngine.UI.Extensions;
 
 public static class Scenes
 {
-    /// <summary>
-    /// The hill drops 328.3 for every 902 ahead, 20 degrees. The tiles are flat slabs, so the hill is
-    /// laid flat and gravity is tilted 20 degrees forward instead: the tiles lie at one height.
-    /// </summary>
-    public static readonly Vector3 TerrainSize = new Vector3(960f, 0f, 902f);
+    /// <summary>The hill drops 328.3 for every 902 ahead, 20 degrees: each tile is a slab turned by that.</summary>
+    public static readonly Vector3 TerrainSize = new Vector3(960f, -328.3f, 902f);
     public const float BallRadius = 8f;
+    public const float StartTileZ = 400f;
+
+    /// <summary>The hill's height at z, on the start tile's slope.</summary>
+    public static float HillY(float z) { return (z - StartTileZ) * TerrainSize.y / TerrainSize.z; }
 
     private static GameObject itemPrefab, renderPrefab, confirmationPrefab;
 
@@ -217,22 +218,20 @@ public static class Scenes
 
     private static void BuildPlay2()
     {
-        double tilt = 20 * Math.PI / 180;
-        Physics.gravity = new Vector3(0, -9.81f * (float)Math.Cos(tilt), 9.81f * (float)Math.Sin(tilt));
-
         GameObject root = Root("SceneParent");
         GameController game = root.AddComponent<GameController>();
         game.PlayerTrailMaterial = new Material();
 
         GameObject ball = Child("PlayerBall", root);
         ball.tag = "Player";
-        ball.transform.position = new Vector3(0, BallRadius, 0);
+        ball.transform.position = new Vector3(0, HillY(0) + BallRadius, 0);
         Rigidbody ballBody = ball.AddComponent<Rigidbody>();
         ball.AddComponent<SphereCollider>().radius = BallRadius;
         ball.AddComponent<PlayerBallCollisionHandler>();
         TrailRenderer trail = ball.AddComponent<TrailRenderer>();
 
         GameObject rider = Child("Rider", root);
+        rider.transform.position = ball.transform.position + new Vector3(0, -7, 0);
         Rigidbody riderBody = rider.AddComponent<Rigidbody>();
         riderBody.constraints = RigidbodyConstraints.FreezeAll;
         BoxCollider riderCollider = rider.AddComponent<BoxCollider>();
@@ -265,7 +264,7 @@ public static class Scenes
         GameObject camera = Child("Main Camera", root);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
-        camera.transform.position = new Vector3(0, 80 + BallRadius, -60);
+        camera.transform.position = new Vector3(0, HillY(0) + 80 + BallRadius, -60);
         camera.AddComponent<CameraController>().Target = ball.transform;
 
         GameObject terrain = Child("Terrain", root);
@@ -274,8 +273,8 @@ public static class Scenes
         terrainManager.TerrainPrefab = new GameObject[0];
         terrainManager.TerrainCollection = new List<TerrainController>
         {
-            Tile(terrain, new Vector3(0, 0, 400), true),
-            Tile(terrain, new Vector3(0, TerrainSize.y, 400 + TerrainSize.z), true)
+            Tile(terrain, new Vector3(0, 0, StartTileZ), true),
+            Tile(terrain, new Vector3(0, TerrainSize.y, StartTileZ + TerrainSize.z), true)
         };
         terrainManager.Terrain_2_Pool = Pool(terrain, "Terrain_2_Pool", 12, parent => Tile(parent, Vector3.zero, false).gameObject);
         terrainManager.FinishLinePool = Pool(terrain, "FinishLinePool", 3, parent =>
@@ -387,18 +386,19 @@ public static class Scenes
         return pool;
     }
 
-    /// <summary>A tile: its surface at its position, over a flat slab of TERRAIN_SIZE's x and z.</summary>
+    /// <summary>A tile: a slab turned 20 degrees down the hill, its surface through its position.</summary>
     private static TerrainController Tile(GameObject parent, Vector3 position, bool isStart)
     {
         GameObject tile = Child("Terrain_2", parent);
         tile.transform.position = position;
+        tile.transform.rotation = Quaternion.Euler(20, 0, 0);
         TerrainController terrain = tile.AddComponent<TerrainController>();
         terrain.TerrainTransform = tile.transform;
         terrain.IsStartTerrain = isStart;
         GameObject slab = Child("Slab", tile);
         slab.tag = "Terrain";
         slab.transform.localPosition = new Vector3(0, -25, 0);
-        slab.transform.localScale = new Vector3(TerrainSize.x, 50, TerrainSize.z);
+        slab.transform.localScale = new Vector3(TerrainSize.x, 50, TerrainSize.z / (float)Math.Cos(20 * Math.PI / 180));
         terrain.TerrainCollider = slab.AddComponent<MeshCollider>();
         return terrain;
     }

@@ -65,6 +65,9 @@ public static class Play
         return character;
     }
 
+    /// <summary>The hill's surface at x and z.</summary>
+    public static Vector3 Ground(float x, float z) { return new Vector3(x, Scenes.HillY(z), z); }
+
     /// <summary>Runs frames until the condition holds, at most the given simulated time.</summary>
     public static bool RunUntil(Func<bool> condition, float seconds)
     {

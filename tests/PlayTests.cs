@@ -57,7 +57,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void RideSteersByDragPressesDownWhenFlyingAndSetsWindFootstepsAndTriggers()
+    public void RideSteersByDragKeepingItsSpeedPressesDownWhenFlyingAndSetsWindFootstepsAndTriggers()
     {
         Game.Start();
         Game.Play();
@@ -65,11 +65,14 @@ public class PlayTests : GameTest
         Assert.True(AudioManager.Instance.WindSource.volume > 0);
         Assert.Contains(AudioManager.Instance.AudioSourcePool, s => Played(s.clip, "FootStep"));
 
+        float speed = Play.BallBody.velocity.magnitude;
         Game.Do("touch 100");
         Simulation.Step();
-        Game.Do("drag 150");
-        Simulation.Run(2);
+        Game.Do("drag 300");
+        Simulation.Run(10);
         Assert.True(Play.BallBody.velocity.x > 5);
+        Assert.True(Play.BallBody.velocity.magnitude >= speed);
+        Assert.True(Play.BallBody.velocity.z > 50);
 
         Play.Ball.position += new Vector3(0, 60, 0);
         Simulation.Run(0.5f);
@@ -86,7 +89,7 @@ public class PlayTests : GameTest
         Game.Play();
         Simulation.Run(28);
         Assert.Contains(Object.FindObjectsOfType<FinishLine>(), line => line.transform.position.z > Play.Ball.position.z);
-        Simulation.Run(12);
+        Simulation.Run(14);
         List<TerrainController> tiles = TerrainManager.Instance.TerrainCollection;
         float z = Play.Ball.position.z;
         Assert.True(z > 2655);
@@ -105,7 +108,7 @@ public class PlayTests : GameTest
         Assert.NotEmpty(pedestrians);
         foreach (PedestrianController pedestrian in pedestrians)
         {
-            Assert.InRange(pedestrian.transform.position.y, -0.01f, 0.01f);
+            Assert.Equal(Scenes.HillY(pedestrian.transform.position.z), pedestrian.transform.position.y, 0.01f);
             Assert.True(pedestrian.transform.position.z > Play.Ball.position.z);
         }
     }
@@ -116,7 +119,7 @@ public class PlayTests : GameTest
         Game.Start();
         Game.Play();
         Simulation.Run(15);
-        GameObject nun = Play.Place(CharacterSpawnController.Instance.CharacterPoolNun, Play.Ball.position + new Vector3(0, -8, 60), 180);
+        GameObject nun = Play.Place(CharacterSpawnController.Instance.CharacterPoolNun, Play.Ground(Play.Ball.position.x, Play.Ball.position.z + 60), 180);
         var pedestrian = nun.GetComponent<PedestrianController>();
         float z = nun.transform.position.z;
         Simulation.Step();
@@ -129,8 +132,8 @@ public class PlayTests : GameTest
         Assert.Contains(AudioManager.Instance.AudioSourcePool, s => Played(s.clip, "PedestrianCry") && s.isPlaying);
         Assert.True(Played(AudioManager.Instance.OneShotSource.lastOneShot, "Collision"));
         Assert.Equal("DEAD", pedestrian.pedestrianAnimator.trigger);
-        Simulation.Step();
-        Assert.True(nun.GetComponent<Rigidbody>().velocity.y > 0);
+        Simulation.Run(0.1f);
+        Assert.True(nun.transform.position.y > Scenes.HillY(nun.transform.position.z));
 
         Simulation.Run(4.1f);
         Assert.False(nun.activeSelf);
@@ -173,7 +176,7 @@ public class PlayTests : GameTest
         Game.Start();
         Game.Play();
         Simulation.Run(13);
-        GameObject referee = Play.Place(CharacterSpawnController.Instance.CharacterPoolReferee, Play.Ball.position + new Vector3(0, -8, 95));
+        GameObject referee = Play.Place(CharacterSpawnController.Instance.CharacterPoolReferee, Play.Ground(Play.Ball.position.x, Play.Ball.position.z + 95));
         Simulation.Run(0.2f);
         Assert.Same(AudioManager.Instance.Whistle, AudioManager.Instance.OneShotSource.lastOneShot);
         float z = referee.transform.position.z;
@@ -342,7 +345,7 @@ public class PlayTests : GameTest
         Vector3 ahead = Play.Ball.position + new Vector3(0, 100, 100);
         controller.SetPosition(ahead);
         Assert.Equal(new[] { -60f, -45, -30, -15, 0, 15, 30, 45, 60 }, controller.Referees.Select(r => r.transform.position.x));
-        Assert.All(controller.Referees, r => Assert.Equal(new Vector3(r.transform.position.x, 0, ahead.z), r.transform.position));
+        Assert.All(controller.Referees, r => Assert.True((Play.Ground(r.transform.position.x, ahead.z) - r.transform.position).magnitude < 0.01f));
         Assert.Equal("WALK", controller.Referees[0].GetComponent<Animator>().trigger);
 
         Assert.True(Play.RunUntil(() => Play.Normal.isHit, 3));

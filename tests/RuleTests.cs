@@ -59,7 +59,7 @@ public class RuleTests : GameTest
 
         foreach (var (z, expected) in new[] { (50f, 0f), (150f, 150f), (230f, 150f), (260f, 260f) })
         {
-            Play.Ball.position = new Vector3(0, Scenes.BallRadius, z);
+            Play.Ball.position = Play.Ground(0, z) + new Vector3(0, Scenes.BallRadius, 0);
             Simulation.Run(0.2f);
             Assert.Equal(expected, previous.GetValue(CharacterSpawnController.Instance));
         }
@@ -116,7 +116,7 @@ public class RuleTests : GameTest
         TerrainManager terrain = TerrainManager.Instance;
         var lines = new HashSet<float>();
         var tiles = new HashSet<float>();
-        for (int second = 0; second < 75; second++)
+        for (int second = 0; second < 85; second++)
         {
             Simulation.Run(1);
             foreach (FinishLine line in Object.FindObjectsOfType<FinishLine>()) lines.Add(line.transform.position.z);
@@ -128,6 +128,7 @@ public class RuleTests : GameTest
         Assert.False(Play.Normal.isHit);
         Assert.Equal(new[] { 400f, 1302, 2204, 3106, 4008, 4910, 5812, 6714, 7616 }, tiles.OrderBy(z => z).Take(9).Select(z => (float)Math.Round(z)));
         Assert.Equal(new[] { 2680f, 5386, 8092 }, lines.OrderBy(z => z).Select(z => (float)Math.Round(z)));
+        Assert.All(terrain.TerrainCollection, t => Assert.Equal(Scenes.HillY(t.TerrainTransform.position.z), t.TerrainTransform.position.y, 0.01f));
         Assert.InRange(terrain.TerrainCollection.Count, 6, 9);
         Assert.Null(terrain.GetTerrainColliderForPoint(Play.Ball.position + new Vector3(0, 0, 3000)));
     }
@@ -161,12 +162,12 @@ public class RuleTests : GameTest
     {
         Game.Start();
         Game.Play();
-        Play.Ball.position = new Vector3(0, Scenes.BallRadius, 100);
+        Play.Ball.position = Play.Ground(0, 100) + new Vector3(0, Scenes.BallRadius, 0);
         Play.BallBody.velocity = new Vector3(0, 0, 10);
         Simulation.Step();
         Assert.InRange(Play.BallBody.velocity.z, 10, 11);
 
-        Play.Ball.position = new Vector3(0, Scenes.BallRadius, 200);
+        Play.Ball.position = Play.Ground(0, 200) + new Vector3(0, Scenes.BallRadius, 0);
         Play.BallBody.velocity = new Vector3(0, 0, 10);
         Simulation.Step();
         Assert.InRange(Play.BallBody.velocity.z, 50, 51);
@@ -187,7 +188,7 @@ public class RuleTests : GameTest
         Simulation.Run(3);
 
         Assert.Equal(30, Game.Data.CoinCount);
-        Assert.True(Play.Normal.PlayerTransform.position.y > 0);
+        Assert.True(Play.Normal.PlayerTransform.position.y > Scenes.HillY(Play.Normal.PlayerTransform.position.z));
     }
 
     [Fact]
@@ -259,7 +260,7 @@ public class RuleTests : GameTest
         Play.BallBody.isKinematic = true;
         CharacterSpawnController spawner = CharacterSpawnController.Instance;
         spawner.CancelInvoke("SpawnCharacters");
-        Vector3 place = new Vector3(200, 0, 300);
+        Vector3 place = Play.Ground(200, 300);
 
         GameObject kicked = Play.Place(spawner.CharacterPoolBall, place + new Vector3(0, 4, 0));
         kicked.GetComponent<SoccerBallController>().isHit = true;
@@ -286,12 +287,12 @@ public class RuleTests : GameTest
         CharacterSpawnController spawner = CharacterSpawnController.Instance;
         spawner.CancelInvoke("SpawnCharacters");
         Simulation.Run(10);
-        GameObject soccerBall = Play.Place(spawner.CharacterPoolBall, Play.Ball.position + new Vector3(0, -4, 30));
+        GameObject soccerBall = Play.Place(spawner.CharacterPoolBall, Play.Ground(Play.Ball.position.x, Play.Ball.position.z + 30) + new Vector3(0, 4, 0));
         Assert.True(Play.RunUntil(() => soccerBall.GetComponent<SoccerBallController>().isHit, 2));
         Simulation.Step();
         Assert.True(soccerBall.GetComponent<Rigidbody>().velocity.z > 10);
 
-        Vector3 aside = new Vector3(300, 0, Play.Ball.position.z + 300);
+        Vector3 aside = Play.Ground(300, Play.Ball.position.z + 300);
         GameObject referee = Play.Place(spawner.CharacterPoolReferee, aside);
         GameObject kicked = Play.Place(spawner.CharacterPoolBall, aside + new Vector3(0, 4, 0));
         kicked.GetComponent<SoccerBallController>().isHit = true;
@@ -318,16 +319,16 @@ public class RuleTests : GameTest
         CharacterSpawnController spawner = CharacterSpawnController.Instance;
         spawner.CancelInvoke("SpawnCharacters");
         Simulation.Run(10);
-        GameObject referee = Play.Place(spawner.CharacterPoolReferee2, Play.Ball.position + new Vector3(200, -8, 400));
+        GameObject referee = Play.Place(spawner.CharacterPoolReferee2, Play.Ground(Play.Ball.position.x + 200, Play.Ball.position.z + 400));
         float distance = (referee.transform.position - Play.Ball.position).magnitude;
         Vector3 start = referee.transform.position;
 
         Simulation.Run(0.5f);
-        Assert.Equal(100, (referee.transform.position - start).magnitude, 0);
+        Assert.InRange((referee.transform.position - start).magnitude, 95, 105);
         Assert.True((referee.transform.position - Play.Ball.position).magnitude < distance - 50);
         Assert.Equal(2, referee.GetComponent<RefereeController2>().Trail.time);
 
-        referee.transform.position = Play.Ball.position + new Vector3(500, -8, -300);
+        referee.transform.position = Play.Ground(Play.Ball.position.x + 500, Play.Ball.position.z - 300);
         referee.GetComponent<Rigidbody>().isKinematic = true;
         Simulation.Run(1.1f);
         Assert.Equal(0, referee.GetComponent<RefereeController2>().Trail.time);

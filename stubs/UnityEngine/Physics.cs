@@ -1,7 +1,9 @@
 // Stand-in for Unity's physics, plain: no physics engine is rebuilt. Bodies of mass 1 fall by gravity
-// and move by their velocity each fixed step; every collider is an axis-aligned box; a body that
-// ends a step in a collider without a Rigidbody is lifted onto it; contacts that begin send
-// OnCollisionEnter to both sides.
+// and move by their velocity each fixed step. Box and sphere colliders are axis-aligned boxes; a
+// MeshCollider is its transform's unit box, turned with it. A moving body that ends a step in a box
+// without a Rigidbody is lifted onto it; one whose box sinks below a MeshCollider's surface (found by
+// the ray down through its middle) is lifted onto the surface and loses the part of its velocity that
+// goes into it. Contacts that begin send OnCollisionEnter to both sides.
 using System;
 using System.Collections.Generic;
 
@@ -39,17 +41,23 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
+        /// <summary>The box in its own frame: its center in the world, its size before turning.</summary>
         public abstract Bounds bounds { get; }
+
+        internal virtual Quaternion turn { get { return Quaternion.identity; } }
 
         internal bool live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
 
-        /// <summary>Casts against this box; a ray that starts inside it does not hit it.</summary>
+        /// <summary>Casts against this box in its own frame; a ray that starts inside it does not hit it.</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default(RaycastHit);
-            Vector3 min = bounds.min, max = bounds.max;
-            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
-            float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
+            Bounds box = bounds;
+            Quaternion back = Quaternion.Inverse(turn);
+            Vector3 origin = back * (ray.origin - box.center), direction = back * ray.direction;
+            Vector3 min = -box.extents, max = box.extents;
+            float[] o = { origin.x, origin.y, origin.z };
+            float[] d = { direction.x, direction.y, direction.z };
             float[] lo = { min.x, min.y, min.z };
             float[] hi = { max.x, max.y, max.z };
             if (o[0] > lo[0] && o[0] < hi[0] && o[1] > lo[1] && o[1] < hi[1] && o[2] > lo[2] && o[2] < hi[2]) return false;
@@ -73,7 +81,7 @@ namespace UnityEngine
             n[axis] = d[axis] > 0 ? -1 : 1;
             hitInfo.distance = enter;
             hitInfo.point = ray.origin + ray.direction * enter;
-            hitInfo.normal = new Vector3(n[0], n[1], n[2]);
+            hitInfo.normal = turn * new Vector3(n[0], n[1], n[2]);
             return true;
         }
     }
@@ -92,10 +100,11 @@ namespace UnityEngine
         public override Bounds bounds { get { return Physics.Box(transform, center, Vector3.one * (radius * 2)); } }
     }
 
-    /// <summary>A placeholder for its missing mesh: the unit box under its transform.</summary>
+    /// <summary>A placeholder for its missing mesh: the unit box under its transform, turned with it.</summary>
     public class MeshCollider : Collider
     {
         public override Bounds bounds { get { return Physics.Box(transform, Vector3.zero, Vector3.one); } }
+        internal override Quaternion turn { get { return transform.rotation; } }
     }
 
     public class Collision
@@ -142,21 +151,34 @@ namespace UnityEngine
             return list;
         }
 
+        private const float touch = 0.001f;
+
         private static bool Overlap(Bounds a, Bounds b)
         {
-            const float touch = 0.001f;
             Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
             return amin.x <= bmax.x + touch && bmin.x <= amax.x + touch
                 && amin.y <= bmax.y + touch && bmin.y <= amax.y + touch
                 && amin.z <= bmax.z + touch && bmin.z <= amax.z + touch;
         }
 
+        /// <summary>The surface of a MeshCollider on the ray down through the middle of a box, at or above its bottom.</summary>
+        private static bool Under(Collider mesh, Bounds box, out RaycastHit hit)
+        {
+            var ray = new Ray(box.center + new Vector3(0, box.extents.y, 0), Vector3.down);
+            return mesh.Raycast(ray, out hit, float.MaxValue) && hit.point.y >= box.min.y - touch;
+        }
+
+        private static bool Touch(Collider a, Bounds boxA, Collider b, Bounds boxB)
+        {
+            if (a is MeshCollider) return Under(a, boxB, out _);
+            if (b is MeshCollider) return Under(b, boxA, out _);
+            return Overlap(boxA, boxB);
+        }
+
         internal static void Step(float dt)
         {
             List<Collider> colliders = Colliders();
-            var statics = new List<Bounds>();
-            foreach (Collider c in colliders)
-                if (c.GetComponent<Rigidbody>() == null) statics.Add(c.bounds);
+            List<Collider> statics = colliders.FindAll(c => c.GetComponent<Rigidbody>() == null);
 
             foreach (GameObject go in Simulation.objects.ToArray())
             {
@@ -166,13 +188,25 @@ namespace UnityEngine
                 foreach (Component own in go.components)
                 {
                     if (!(own is Collider collider) || !collider.enabled) continue;
-                    foreach (Bounds ground in statics)
+                    foreach (Collider ground in statics)
                     {
                         Bounds box = collider.bounds;
-                        if (!Overlap(box, ground)) continue;
-                        body.transform.position += new Vector3(0, ground.max.y - box.min.y, 0);
-                        Vector3 v = body.velocity;
-                        if (v.y < 0) body.velocity = new Vector3(v.x, 0, v.z);
+                        Vector3 normal = Vector3.up;
+                        float lift;
+                        if (ground is MeshCollider)
+                        {
+                            if (!Under(ground, box, out RaycastHit hit)) continue;
+                            lift = hit.point.y - box.min.y;
+                            normal = hit.normal;
+                        }
+                        else
+                        {
+                            if (!Overlap(box, ground.bounds)) continue;
+                            lift = ground.bounds.max.y - box.min.y;
+                        }
+                        if (lift > 0) body.transform.position += new Vector3(0, lift, 0);
+                        float into = Vector3.Dot(body.velocity, normal);
+                        if (into < 0) body.velocity -= normal * into;
                     }
                 }
             }
@@ -193,7 +227,7 @@ namespace UnityEngine
                 {
                     if ((bodies[i] == null || bodies[i].isKinematic) && (bodies[j] == null || bodies[j].isKinematic)) continue;
                     Collider a = colliders[i], b = colliders[j];
-                    if (ReferenceEquals(a.gameObject, b.gameObject) || !Overlap(boxes[i], boxes[j])) continue;
+                    if (ReferenceEquals(a.gameObject, b.gameObject) || !Touch(a, boxes[i], b, boxes[j])) continue;
                     now.Add((a, b));
                     if (!contacts.Contains((a, b))) began.Add((a, b));
                 }

@@ -105,7 +105,6 @@ namespace UnityEngine
             Time.time = 0;
             Input.Release();
             Input.EndFrame();
-            Physics.gravity = new Vector3(0, -9.81f, 0);
             Physics.contacts.Clear();
         }
 
