@@ -63,6 +63,8 @@ public static class Program
     private static void Show()
     {
         foreach (Text text in Object.FindObjectsOfType<Text>()) Console.WriteLine(text.name + ": " + text.text);
+        foreach (Toggle toggle in Object.FindObjectsOfType<Toggle>()) Console.WriteLine(toggle.name + ": " + (toggle.isOn ? "on" : "off"));
+        foreach (PlayerModelController model in Object.FindObjectsOfType<PlayerModelController>()) Console.WriteLine("Avatar: " + model.name);
         Console.WriteLine("Scenes: " + string.Join(", ", Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.name)));
     }
 }
