@@ -46,8 +46,6 @@ namespace UnityEngine
 
         internal virtual Quaternion turn { get { return Quaternion.identity; } }
 
-        internal bool live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
-
         /// <summary>Casts against this box in its own frame; a ray that starts inside it does not hit it.</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
