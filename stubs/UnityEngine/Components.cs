@@ -57,8 +57,16 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
-        /// <summary>No cameras are simulated: visible while the object is active.</summary>
-        public bool isVisible { get { return gameObject.activeInHierarchy; } }
+        /// <summary>Visible while the object is active and within 1000 (the default far clip plane) of the
+        /// main camera, or while there is no main camera.</summary>
+        public bool isVisible
+        {
+            get
+            {
+                Camera camera = Camera.main;
+                return gameObject.activeInHierarchy && (camera == null || (camera.transform.position - transform.position).magnitude <= 1000);
+            }
+        }
     }
 
     public class MeshRenderer : Renderer { }

@@ -3,7 +3,7 @@
 // MeshCollider is its transform's unit box, turned with it. A moving body that ends a step in a box
 // without a Rigidbody is lifted onto it; one whose box sinks below a MeshCollider's surface (found by
 // the ray down through its middle) is lifted onto the surface and loses the part of its velocity that
-// goes into it. Contacts that begin send OnCollisionEnter to both sides.
+// goes into it. A body made kinematic stops. Contacts that begin send OnCollisionEnter to both sides.
 using System;
 using System.Collections.Generic;
 
@@ -14,9 +14,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         private Vector3 force;
+        private bool kinematic;
 
         public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
+        /// <summary>A body made kinematic stops.</summary>
+        public bool isKinematic { get { return kinematic; } set { kinematic = value; if (value) velocity = Vector3.zero; } }
         public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
