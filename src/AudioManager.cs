@@ -329,7 +329,7 @@ public class AudioManager : MonoBehaviour
         {
             source.pitch = Random.Range(minPitch, maxPitch);
             source.clip = clip;
-            source.volume = volume;
+            source.volume = CoreController.Instance.UserDataManager.IsSFXMute ? 0 : volume;
             source.Play();
         }
     }

@@ -52,9 +52,9 @@ public class CharacterSpawnController : MonoBehaviour
 	/// </summary>
 	PedestrianSpawnSettings[] pedestrianSpawnSettingsList = new PedestrianSpawnSettings[]{
 		new PedestrianSpawnSettings_1(),
-		new PedestrianSpawnSettings_5(),
-		new PedestrianSpawnSettings_5(),
-		new PedestrianSpawnSettings_5(),
+		new PedestrianSpawnSettings_2(),
+		new PedestrianSpawnSettings_3(),
+		new PedestrianSpawnSettings_4(),
 		new PedestrianSpawnSettings_5()};
 	
 	// reference

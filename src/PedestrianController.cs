@@ -185,7 +185,7 @@ public class PedestrianController : MonoBehaviour, ISpawnableCharacter
 		rigidBody.constraints = RigidbodyConstraints.None;
 		isHit = true;
 
-		rigidBody.AddForceAtPosition(force, new Vector3(0, -2, 0));
+		rigidBody.AddForceAtPosition(force, pedestrianTransform.position + new Vector3(0, -2, 0));
 		
 		CountController.Instance.AddToCount(countAddition);
 
@@ -211,8 +211,10 @@ public class PedestrianController : MonoBehaviour, ISpawnableCharacter
     #region Extended Updated
 	private void Destroy()
 	{
-		// Stops the enable check so a pooled object does not keep polling while inactive.
+		// Stops the enable check so a pooled object does not keep polling while inactive, and the
+		// delayed calls of a hit so they cannot recycle it again.
 		StopAllCoroutines();
+		CancelInvoke();
 
 		isEnabled = false;
         CharacterSpawnController.Instance.RecycleCharacter(this, gameObject);

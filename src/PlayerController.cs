@@ -48,6 +48,7 @@ public class PlayerController : MonoBehaviour {
     protected Vector3 PLAYER_COLLIDER_POSITION_HIT = new Vector3(0, 5, 0);
     protected Vector3 PLAYER_COLLIDER_POSITION = new Vector3(0, 0, 0);
     protected float lastGoodLandingTime = -1;
+    protected IEnumerator footStepRoutine;
     #endregion sType:Cached References
 
     #region Public / Class Event Functions
@@ -59,7 +60,8 @@ public class PlayerController : MonoBehaviour {
         CoreController.Instance.EventManager.AddListener<PlayerBallTerrainCollisionEvent>(OnPlayerBallTerrainCollision,
             EventDispatcher.Priority.DEFAULT);
 
-        StartCoroutine(PlayFootStepAudio());
+        footStepRoutine = PlayFootStepAudio();
+        StartCoroutine(footStepRoutine);
     }
     public void Boost()
     {
@@ -281,11 +283,11 @@ public class PlayerController : MonoBehaviour {
 		isHit = true;
 
 		// The force is the collision's relative velocity reversed and scaled, plus lift.
-		PlayerRigidBody.AddForceAtPosition(force * -5 + new Vector3(0, 400, 0), new Vector3(0,-2,0));
+		PlayerRigidBody.AddForceAtPosition(force * -5 + new Vector3(0, 400, 0), PlayerTransform.position + new Vector3(0,-2,0));
 
 		AudioManager.Instance.PlayCollision();
 
-		StopCoroutine(PlayFootStepAudio());
+		StopCoroutine(footStepRoutine);
 
 	    EndGameController.Instance.StopCountDown();
 	    
@@ -415,7 +417,7 @@ public class PlayerController : MonoBehaviour {
 		bool didTouchEnd = false;
 	    if (Input.touches.Length > 0)
 	    {
-            if (Input.touches[0].phase == TouchPhase.Ended)
+            if (Input.touches[0].phase == TouchPhase.Ended || Input.touches[0].phase == TouchPhase.Canceled)
             {
                 didTouchEnd = true;
             }

@@ -58,6 +58,7 @@ public class RefereeController : MonoBehaviour, ISpawnableCharacter{
 		if (gameObject.activeSelf)
 		{
 			isHit = false;
+			refereeState = RefereeState.NORMAL;
 			
 			pedestrianTransform = transform;
 
@@ -200,7 +201,7 @@ public class RefereeController : MonoBehaviour, ISpawnableCharacter{
 		rigidBody.constraints = RigidbodyConstraints.None;
 		isHit = true;
 
-		rigidBody.AddForceAtPosition(force, new Vector3(0, -4, 0));
+		rigidBody.AddForceAtPosition(force, pedestrianTransform.position + new Vector3(0, -4, 0));
 		
 		CountController.Instance.AddToCount(countAddition);
 
@@ -218,12 +219,12 @@ public class RefereeController : MonoBehaviour, ISpawnableCharacter{
 
     #region Extended Updated
 	/// <summary>
-	/// Leaves isEnabled and refereeState unchanged on recycle, so a reused referee may already be
-	/// aggro.
+	/// Leaves isEnabled unchanged on recycle; OnEnable resets refereeState when the referee is reused.
 	/// </summary>
 	private void Destroy()
 	{
 		StopAllCoroutines();
+		CancelInvoke();
 
 		CharacterSpawnController.Instance.RecycleCharacter(this, gameObject);
 	}

@@ -36,6 +36,7 @@ public class RefereeController2 : MonoBehaviour, ISpawnableCharacter
     public MeshRenderer TorsoRenderer;
 
     private Transform pedestrianTransform;
+    private IEnumerator checkEnabledRoutine;
 
 
 
@@ -65,7 +66,8 @@ public class RefereeController2 : MonoBehaviour, ISpawnableCharacter
             Trail.enabled = true;
             Trail.time = 2;
 
-            StartCoroutine(CheckEnabledRoutine());
+            checkEnabledRoutine = CheckEnabledRoutine();
+            StartCoroutine(checkEnabledRoutine);
             refereeAnimator.SetTrigger(CharacterAnimations.WALK.ToString());
         }
 	}
@@ -129,9 +131,8 @@ public class RefereeController2 : MonoBehaviour, ISpawnableCharacter
 
     private void CheckEnabled()
     {
-        // A referee more than 200 units behind the ball on z is recycled. Once isEnabled is set
-        // false, this check never stops it, because CheckEnabled keeps running and each pass
-        // starts another Destroy.
+        // A referee more than 200 units behind the ball on z is recycled; Destroy stops this check,
+        // so only one recycle starts.
         if (transform.position.z < PlayerController.Instance.PlayerBallTransform.position.z - DESTROY_DISTANCE)
         {
             StartCoroutine(Destroy(2.0f));
@@ -213,7 +214,7 @@ public class RefereeController2 : MonoBehaviour, ISpawnableCharacter
         rigidBody.isKinematic = false;
         rigidBody.constraints = RigidbodyConstraints.None;
         isHit = true;
-        rigidBody.AddForceAtPosition(force, new Vector3(0, -4, 0));
+        rigidBody.AddForceAtPosition(force, pedestrianTransform.position + new Vector3(0, -4, 0));
         CountController.Instance.AddToCount(countAddition);
         // After 2 seconds the collider is turned off so the fallen body stops colliding, then
         // recycling follows.
@@ -241,7 +242,7 @@ public class RefereeController2 : MonoBehaviour, ISpawnableCharacter
     {
         Trail.time = 0;
         Trail.enabled = false;
-        StopCoroutine(CheckEnabledRoutine());
+        StopCoroutine(checkEnabledRoutine);
         yield return new WaitForSeconds (5.0f);
 
         // Returns the object to the spawn pool, whose reuse triggers OnEnable again.

@@ -8,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps a three-by-two block of tiles around the player on a downhill grid. Each step forward
-/// moves +z by TERRAIN_SIZE.z and −y by TERRAIN_SIZE.y.
+/// moves +z by TERRAIN_SIZE.z and y by TERRAIN_SIZE.y, which is negative: the hill drops.
 /// </summary>
 public class TerrainManager : MonoBehaviour 
 {
@@ -18,7 +18,7 @@ public class TerrainManager : MonoBehaviour
 	public GameObject[] TerrainPrefab;
 	public GameObjectPool Terrain_2_Pool;
 	public GameObjectPool FinishLinePool;
- 	public Vector3 TERRAIN_SIZE = new Vector3(960.0f, 328.3f, 902.0f);
+ 	public Vector3 TERRAIN_SIZE = new Vector3(960.0f, -328.3f, 902.0f);
 
 
 

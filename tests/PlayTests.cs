@@ -80,6 +80,12 @@ public class PlayTests : GameTest
         Assert.True(Play.BallBody.velocity.y < -20);
         Game.Do("release");
         Assert.True(Play.RunUntil(() => Play.Normal.PlayerAnimator.trigger == "WALK", 5));
+
+        // A touch the phone cancels ends the steering as a release does.
+        Game.Do("touch 100");
+        Simulation.Step();
+        Input.Cancel();
+        Simulation.Run(0.1f);
     }
 
     [Fact]
@@ -137,6 +143,16 @@ public class PlayTests : GameTest
 
         Simulation.Run(4.1f);
         Assert.False(nun.activeSelf);
+
+        // A hit walker left 200 behind is recycled at once; its pending recycle spares it once reused.
+        Play.BallBody.isKinematic = true;
+        GameObjectPool pool = CharacterSpawnController.Instance.CharacterPoolNun;
+        Play.Place(pool, Play.Ground(Play.Ball.position.x, Play.Ball.position.z - 300)).GetComponent<PedestrianController>().Hit(Vector3.zero, 0);
+        Simulation.Run(1.1f);
+        Assert.False(nun.activeSelf);
+        Assert.Same(nun, Play.Place(pool, Play.Ground(Play.Ball.position.x, Play.Ball.position.z + 100), 90));
+        Simulation.Run(3.5f);
+        Assert.True(nun.activeSelf && pedestrian.boxCollider.enabled);
     }
 
     [Fact]
@@ -185,6 +201,15 @@ public class PlayTests : GameTest
 
         Assert.True(Play.RunUntil(() => Play.Normal.isHit, 5));
         Assert.False(referee.GetComponent<RefereeController>().isHit);
+
+        // Recycled once left behind, the referee comes back calm and waits for the player again.
+        referee.transform.position = Play.Ball.position - new Vector3(0, 0, 300);
+        Simulation.Run(1.1f);
+        Assert.False(referee.activeSelf);
+        Assert.Same(referee, Play.Place(CharacterSpawnController.Instance.CharacterPoolReferee, Play.Ground(Play.Ball.position.x, Play.Ball.position.z + 150)));
+        z = referee.transform.position.z;
+        Simulation.Run(1.5f);
+        Assert.Equal(z, referee.transform.position.z);
     }
 
     [Fact]
@@ -194,7 +219,7 @@ public class PlayTests : GameTest
         Game.Play();
         CharacterSpawnController.Instance.CancelInvoke("SpawnCharacters");
         Color32 terrain = WorldTintController.Instance.TerrainMaterial.color;
-        Assert.True(Play.RunUntil(() => CharacterSpawnController.Instance.TimePerSecond == 0.5f, 60));
+        Assert.True(Play.RunUntil(() => CharacterSpawnController.Instance.TimePerSecond == 1.25f, 60));
         Assert.Equal("1:00", EndGameController.Instance.CountdownText.text);
         Assert.Equal(0, CountController.Instance.count);
         Simulation.Run(3);
@@ -203,7 +228,7 @@ public class PlayTests : GameTest
         GameObject line = TerrainManager.Instance.FinishLinePool.Remove();
         line.transform.position = Play.Ball.position + new Vector3(0, 60, 80);
         Assert.True(Play.RunUntil(() => EndGameController.Instance.CountdownText.text == "1:00", 3));
-        Assert.InRange(CountController.Instance.count, 50, 55);
+        Assert.InRange(CountController.Instance.count, 56, 58);
         Assert.Equal("time bonus", SpeechDisplay.Instance.TitleText.text);
     }
 
@@ -217,17 +242,15 @@ public class PlayTests : GameTest
         countdown.OnFinishLinePassed();
         Assert.Equal("1:00", countdown.CountdownText.text);
 
-        Simulation.Run(0.5f);
+        Simulation.Run(1.3f);
         Assert.Equal("0:59", countdown.CountdownText.text);
-        Simulation.Run(24);
-        Assert.Equal("0:11", countdown.CountdownText.text);
+        Assert.True(Play.RunUntil(() => countdown.CountdownText.text == "0:11", 62));
         Assert.Same(AudioManager.Instance.TimerFinish, AudioManager.Instance.OneShotSource.lastOneShot);
-        Simulation.Run(0.5f);
+        Assert.True(Play.RunUntil(() => countdown.CountdownText.text == "0:10", 1.3f));
         Assert.Same(AudioManager.Instance.TimerBeep, AudioManager.Instance.OneShotSource.lastOneShot);
-        Simulation.Run(5);
+        Assert.True(Play.RunUntil(() => Play.Normal.isHit, 13));
         Assert.Equal("0:00", countdown.CountdownText.text);
         Assert.Same(AudioManager.Instance.TimerBuzz, AudioManager.Instance.OneShotSource.lastOneShot);
-        Assert.True(Play.Normal.isHit);
     }
 
     [Fact]
@@ -286,6 +309,7 @@ public class PlayTests : GameTest
         audio.SetSFXVolume(true);
         audio.PlayFootStep();
         Assert.DoesNotContain(audio.AudioSourcePool, s => s.isPlaying);
+        audio.PlayScream();
         Assert.All(audio.AudioSourcePool, s => Assert.Equal(0, s.volume));
     }
 

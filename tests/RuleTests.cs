@@ -46,7 +46,7 @@ public class RuleTests : GameTest
 
         spawner.NextPedestrianSpawnSettings();
         Assert.Contains(Pedestrian_Referee.ID, Enumerable.Range(0, 500).Select(i => ((PedestrianVO)Call(spawner, "GetCharacterType")).PedestrianID));
-        Assert.Equal(0.5f, spawner.TimePerSecond);
+        Assert.Equal(1.25f, spawner.TimePerSecond);
     }
 
     [Fact]

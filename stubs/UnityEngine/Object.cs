@@ -201,6 +201,8 @@ namespace UnityEngine
         {
             Simulation.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
         }
+
+        public void CancelInvoke() { Simulation.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
     }
 
     public class YieldInstruction { }

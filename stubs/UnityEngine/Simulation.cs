@@ -288,7 +288,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    /// <summary>Touches are set by the host for the next frame: Press, Drag, Release.</summary>
+    /// <summary>Touches are set by the host for the next frame: Press, Drag, Release (and Cancel, by tests).</summary>
     public static class Input
     {
         private static Touch? current;
@@ -308,10 +308,16 @@ namespace UnityEngine
             if (current.HasValue) current = new Touch { position = current.Value.position, phase = TouchPhase.Ended };
         }
 
+        /// <summary>The system takes the touch away, as a phone does for a call: for tests.</summary>
+        internal static void Cancel()
+        {
+            if (current.HasValue) current = new Touch { position = current.Value.position, phase = TouchPhase.Canceled };
+        }
+
         internal static void EndFrame()
         {
             if (!current.HasValue) return;
-            if (current.Value.phase == TouchPhase.Ended) current = null;
+            if (current.Value.phase == TouchPhase.Ended || current.Value.phase == TouchPhase.Canceled) current = null;
             else current = new Touch { position = current.Value.position, phase = TouchPhase.Stationary };
         }
     }
