@@ -43,7 +43,7 @@ public class AvatarRenderController : MonoBehaviour
         controller.PlayerModelAnimator.SetTrigger(CharacterAnimations.WALK.ToString());
 		controller.transform.SetParent(AvatarParent);
 		controller.transform.localPosition = Vector3.zero;
-		controller.transform.localRotation = new Quaternion(0,0,0,0);
+		controller.transform.localRotation = Quaternion.identity;
 	}
 
 	/// <summary>

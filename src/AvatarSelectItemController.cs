@@ -131,7 +131,7 @@ public class AvatarSelectItemController : MonoBehaviour
         
         controller.RenderAvatar(avatar);
 
-        var avatarTexture               = new RenderTexture(768, 1024, 100);
+        var avatarTexture               = new RenderTexture(768, 1024, 24);
         
         controller.RenderCamera.targetTexture = avatarTexture;
         AvatarImage.texture = avatarTexture;

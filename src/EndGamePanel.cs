@@ -113,7 +113,8 @@ public class EndGamePanel : MonoBehaviour
         if(adCompleteEvent.result == ShowResult.Finished)
         {
             CoreController.Instance.UserDataManager.CoinCount = CoreController.Instance.UserDataManager.CoinCount + 400;
-            CountController.Instance.DisplayCount();
+            // Show has already credited the run, so the total is the saved count alone.
+            CountController.Instance.totalText.text = CoreController.Instance.UserDataManager.CoinCount.ToString();
         }
 
         return false;

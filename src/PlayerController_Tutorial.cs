@@ -40,7 +40,8 @@ public class PlayerController_Tutorial : PlayerController {
     {
         Instance = this;
 
-        StartCoroutine(PlayFootStepAudio());
+        footStepRoutine = PlayFootStepAudio();
+        StartCoroutine(footStepRoutine);
     }
 
     new public void Update()
@@ -160,8 +161,8 @@ public class PlayerController_Tutorial : PlayerController {
             if (PlayerBallTransform.position.z <= POSITION_Z_FLY_2
             && !isMouseDown)
             {
-                PausePlayer();
                 PlayerBallRigidBody.velocity = PlayerBallRigidBody.velocity.normalized * 100;
+                PausePlayer();
                 Tutorial_Walk_1.SetActive(true);
                 Tutorial_Walk_2.SetActive(false);
                 Tutorial_Fly_1.SetActive(false);
@@ -173,8 +174,8 @@ public class PlayerController_Tutorial : PlayerController {
             if (PlayerBallTransform.position.z <= POSITION_Z_WALK_3
             && isMouseDown)
             {
-                PausePlayer();
                 PlayerBallRigidBody.velocity = PlayerBallRigidBody.velocity.normalized * 125;
+                PausePlayer();
                 Tutorial_Walk_1.SetActive(false);
                 Tutorial_Walk_2.SetActive(false);
                 Tutorial_Fly_1.SetActive(true);
@@ -186,8 +187,8 @@ public class PlayerController_Tutorial : PlayerController {
             if (PlayerBallTransform.position.z <= POSITION_Z_END
             && !isMouseDown)
             {
-                PausePlayer();
                 PlayerBallRigidBody.velocity = PlayerBallRigidBody.velocity.normalized * 150;
+                PausePlayer();
                 Tutorial_Walk_1.SetActive(false);
                 Tutorial_Walk_2.SetActive(true);
                 Tutorial_Fly_1.SetActive(false);

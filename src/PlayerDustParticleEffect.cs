@@ -15,7 +15,7 @@ public class PlayerDustParticleEffect : MonoBehaviour {
     private void AdjustDustParticles() {
     	if(PlayerController.Instance != null) {
 	        float value = PlayerController.Instance.boostCount > 0 ? 0.2f + 0.1f * PlayerController.Instance.boostCount : 0f;
-	        Mathf.Clamp(value, 0.2f, 2f);
+	        value = Mathf.Clamp(value, 0.2f, 2f);
 
 	        float deltaValue = 0.01f;
 	        if(value < DustParticles.startLifetime) {

@@ -63,8 +63,7 @@ public class SplashController : MonoBehaviour
         GameObject loadedAvatar = Instantiate(Resources.Load(CoreController.Instance.UserDataManager.CurrentAvatar.ResourcePath)) as GameObject;
         loadedAvatar.transform.SetParent(AvatarParent);
         loadedAvatar.transform.localPosition = Vector3.zero;
-        // An all-zero quaternion is not a valid rotation.
-        loadedAvatar.transform.rotation = new Quaternion(0, 0, 0, 0);
+        loadedAvatar.transform.rotation = Quaternion.identity;
         loadedAvatar.GetComponentInChildren<Animator>().SetTrigger(CharacterAnimations.SLEEP.ToString());
     }
 

@@ -78,15 +78,15 @@ public class WorldTintController : MonoBehaviour {
 		Color32 current = material.color;
 		bool isComplete = true;
 
-		if (Mathf.Abs(current.r + deltaColor.x - newColor.r) > 1f) {
+		if (Mathf.Abs(current.r - newColor.r) > 1f) {
 			isComplete = false;
 			current.r = (byte)(current.r + deltaColor.x);
 		}
-		if (Mathf.Abs(current.g + deltaColor.y - newColor.g) > 1f) {
+		if (Mathf.Abs(current.g - newColor.g) > 1f) {
 			isComplete = false;
 			current.g = (byte)(current.g + deltaColor.y);
 		}
-		if (Mathf.Abs(current.b + deltaColor.z - newColor.b) > 1f) {
+		if (Mathf.Abs(current.b - newColor.b) > 1f) {
 			isComplete = false;
 			current.b = (byte)(current.b + deltaColor.z);
 		}
@@ -99,15 +99,15 @@ public class WorldTintController : MonoBehaviour {
 	private bool ApplyColorDeltaSkyBox(Material material, Vector3 deltaColor, Color32 newColor) {
 		Color32 current = material.GetColor("_Tint");
 		bool isComplete = true;
-		if (Mathf.Abs(current.r + deltaColor.x - newColor.r) > 1f) {
+		if (Mathf.Abs(current.r - newColor.r) > 1f) {
 			isComplete = false;
 			current.r = (byte)(current.r + deltaColor.x);
 		}
-		if (Mathf.Abs(current.g + deltaColor.y - newColor.g) > 1f) {
+		if (Mathf.Abs(current.g - newColor.g) > 1f) {
 			isComplete = false;
 			current.g = (byte)(current.g + deltaColor.y);
 		}
-		if (Mathf.Abs(current.b + deltaColor.z - newColor.b) > 1f) {
+		if (Mathf.Abs(current.b - newColor.b) > 1f) {
 			isComplete = false;
 			current.b = (byte)(current.b + deltaColor.z);
 		}
