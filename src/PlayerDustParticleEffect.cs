@@ -25,9 +25,9 @@ public class PlayerDustParticleEffect : MonoBehaviour {
 	        DustParticles.startLifetime = DustParticles.startLifetime + deltaValue;
 	        DustParticles.emissionRate = PlayerController.Instance.PlayerBallRigidBody.velocity.magnitude / 5;
 
-	        if (PlayerController.Instance.currentAnimation == "WALK" && !DustParticles.enableEmission) {
+	        if (PlayerController.Instance.currentAnimation == PlayerController.ANIMATION_WALK && !DustParticles.enableEmission) {
 	            DustParticles.enableEmission = true;
-	        } else if (PlayerController.Instance.currentAnimation == "FLY" && DustParticles.enableEmission) {
+	        } else if (PlayerController.Instance.currentAnimation == PlayerController.ANIMATION_FLY && DustParticles.enableEmission) {
 	            DustParticles.enableEmission = false;
 	        }
 	    }

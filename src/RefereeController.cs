@@ -46,8 +46,7 @@ public class RefereeController : MonoBehaviour, ISpawnableCharacter{
 	#region Accessors
 	public int CharacterID
 	{
-		// Fixed id for this character type in the spawn pool.
-		get { return 4; }
+		get { return Pedestrian_Referee.ID; }
 	}
 	#endregion Accessors
 
