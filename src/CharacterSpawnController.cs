@@ -132,10 +132,10 @@ public class CharacterSpawnController : MonoBehaviour
 		// Group sizes weighted by repetition: size 1 is picked 8 times in 15, 2 is 4 in 15, 4 is 2
 		// in 15, and 8 is 1 in 15.
 		int[] sizes = new int[]{1, 1, 1, 1, 1, 1, 1, 1, 2, 2, 2, 2, 4, 4, 8};
-		int randomIndex = sizes[UnityEngine.Random.Range(0, sizes.Length)];
+		int groupSize = sizes[UnityEngine.Random.Range(0, sizes.Length)];
 		float spacing = 15.0f;
 		
-		for (int i = 0; i < randomIndex; i++)
+		for (int i = 0; i < groupSize; i++)
 		{
 			Vector3 spawnPosition = Vector3.zero;
 			
