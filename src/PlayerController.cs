@@ -390,7 +390,7 @@ public class PlayerController : MonoBehaviour {
 		float? touchPercent = null;
 
 		// A drag of a third of the screen dpi in pixels counts as full steering.
-		float? dpi = Screen.dpi / 3; 
+		float dpi = Screen.dpi / 3;
 
 		// Value throws if no touch is present, so call this only while a touch is held.
 		touchPercent = Mathf.Clamp(((GetTouchPosition() - initialTouchPosition) / dpi).Value, -1, 1);

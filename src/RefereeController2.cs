@@ -159,7 +159,7 @@ public class RefereeController2 : MonoBehaviour, ISpawnableCharacter
 		if (collider.Raycast (ray, out hit, PLAYER_PROXIMITY))
 		{
 			pedestrianTransform.position = hit.point;
-            Quaternion tempRotation = Quaternion.LookRotation(movementVector);;
+            Quaternion tempRotation = Quaternion.LookRotation(movementVector);
             // Writes raw quaternion components, giving an approximate lean from the surface normal
             // rather than an exact alignment.
             tempRotation.z = hit.normal.x * -0.5f;

@@ -16,6 +16,6 @@ public class ShadowFollow : MonoBehaviour
     // Update is called once per frame
 	void Update () 
 	{
-        transform.position = destinationTransform.transform.position + new Vector3(0, 25, 0);
+        transform.position = destinationTransform.position + new Vector3(0, 25, 0);
 	}
 }

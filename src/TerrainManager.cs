@@ -39,7 +39,7 @@ public class TerrainManager : MonoBehaviour
 	{
 		Instance = this;
         // Set in Start, so Instance is null for other scripts' Awake calls.
-        terrainBounds = new Bounds(Vector3.zero, new Vector3(TERRAIN_SIZE.x, TERRAIN_SIZE.y, TERRAIN_SIZE.z));
+        terrainBounds = new Bounds(Vector3.zero, TERRAIN_SIZE);
 		StartCoroutine (ManageTerrain());
 	}
 

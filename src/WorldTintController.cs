@@ -64,8 +64,7 @@ public class WorldTintController : MonoBehaviour {
 	}
 
 	private Vector3 ColorDelta(Color32 newColor, Color32 oldColor) {
-		return new Vector3
-			()
+		return new Vector3()
 	        {
 	            x = Mathf.Clamp((newColor.r - oldColor.r) * 10f, -1, 1),
 	            y = Mathf.Clamp((newColor.g - oldColor.g) * 10f, -1, 1),
